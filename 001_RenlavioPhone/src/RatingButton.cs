@@ -15,5 +15,12 @@ namespace Renlavio.Phone
     /// </summary>
     public delegate void UpdateStateHandler(RatingButton sender, String state);
 
+    /// <summary>
+    /// A checkable button of a rating; the delegates above pass it on.
+    /// </summary>
+    public class RatingButton : CheckBox
+    {
+    }
+
    
 }
