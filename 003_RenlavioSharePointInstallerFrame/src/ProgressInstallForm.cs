@@ -80,7 +80,8 @@ namespace Renlavio.SharePoint.InstallerFramework
         /// </summary>
         public void Install()
         {
-            Config config = LoadConfig(-1);
+            Config config = LoadConfig();
+            progressBar.Maximum = config.Solutions.Count;
             SolutionInstaller installer = new SolutionInstaller();
             for (int i = 0; i < config.Solutions.Count; i++)
             {
@@ -100,7 +101,8 @@ namespace Renlavio.SharePoint.InstallerFramework
         public void Rollback()
         {
             int step = (int)(float)stateSaver["step"];
-            Config config = LoadConfig(step);
+            Config config = LoadConfig();
+            progressBar.Maximum = step;
             SolutionInstaller installer = new SolutionInstaller();
             for (int i = step - 1; i >= 0; i--)
             {
@@ -115,16 +117,10 @@ namespace Renlavio.SharePoint.InstallerFramework
             Rollback();
         }
 
-        /// <summary>
-        /// Loads Config.xml from Dir; the progress bar counts to the given number of solutions, or
-        /// to all of them when it is negative.
-        /// </summary>
-        private Config LoadConfig(int count)
+        private Config LoadConfig()
         {
             Utils.workingdir = dir;
-            Config config = Utils.LoadConfig();
-            progressBar.Maximum = count < 0 ? config.Solutions.Count : count;
-            return config;
+            return Utils.LoadConfig();
         }
 
         private void Report(string message, int done)
