@@ -54,13 +54,17 @@ namespace Renlavio.Tests
         public void InstallSolutionDeploysAndUnInstallsolutionRetractsAndRemoves()
         {
             SolutionInstaller installer = new SolutionInstaller();
+            SPWebApplication content = new SPWebApplication();
+            SPWebService.ContentService.WebApplications.Add(content);
 
             Assert.True(installer.InstallSolution(installFolder, "RenlavioSiteSolution.wsp", siteSolutionId.ToString(), true));
             SPSolution solution = SPFarm.Local.Solutions[siteSolutionId];
             Assert.True(solution.Deployed);
+            Assert.Contains(content, solution.DeployedWebApplications);
 
             Assert.True(installer.UnInstallsolution(siteSolutionId.ToString(), true));
             Assert.False(solution.Deployed);
+            Assert.Empty(solution.DeployedWebApplications);
             Assert.Null(SPFarm.Local.Solutions[siteSolutionId]);
         }
 

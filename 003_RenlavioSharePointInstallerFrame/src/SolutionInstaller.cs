@@ -232,20 +232,22 @@ namespace Renlavio.SharePoint.InstallerFramework
                 try
                 {
 
-                    RegistryKey key = Registry.LocalMachine.OpenSubKey(path);
-                    if (key != null)
+                    using (RegistryKey key = Registry.LocalMachine.OpenSubKey(path))
                     {
-                        object sharePointVal = key.GetValue("SharePoint");
-                        // Returns false, not an exception, when the key or value is missing or the
-                        // value is not "Installed".
-                        if (sharePointVal != null && sharePointVal.Equals("Installed"))
+                        if (key != null)
                         {
-                            return true;
+                            object sharePointVal = key.GetValue("SharePoint");
+                            // Returns false, not an exception, when the key or value is missing or the
+                            // value is not "Installed".
+                            if (sharePointVal != null && sharePointVal.Equals("Installed"))
+                            {
+                                return true;
+                            }
                         }
                     }
                     return false;
                 }
-                catch (InstallException ex)
+                catch (System.Security.SecurityException ex)
                 {
                     throw new InstallException("Access deined. Could not read the Windows Registry key '" + path + "'", ex);
                 }
@@ -294,15 +296,17 @@ namespace Renlavio.SharePoint.InstallerFramework
                 try
                 {
                     TimeSpan timeout = new TimeSpan(0, 0, 60);
-                    System.ServiceProcess.ServiceController spTimerService = new System.ServiceProcess.ServiceController("SPTimerV3");
-                    if (spTimerService.Status == ServiceControllerStatus.Running)
+                    using (System.ServiceProcess.ServiceController spTimerService = new System.ServiceProcess.ServiceController("SPTimerV3"))
                     {
-                        spTimerService.Stop();
-                        spTimerService.WaitForStatus(ServiceControllerStatus.Stopped, timeout);
+                        if (spTimerService.Status == ServiceControllerStatus.Running)
+                        {
+                            spTimerService.Stop();
+                            spTimerService.WaitForStatus(ServiceControllerStatus.Stopped, timeout);
+                        }
+                        spTimerService.Start();
+                        spTimerService.WaitForStatus(ServiceControllerStatus.Running, timeout);
+                        return true;
                     }
-                    spTimerService.Start();
-                    spTimerService.WaitForStatus(ServiceControllerStatus.Running, timeout);
-                    return true;
                 }
                 catch (Exception ex)
                 {
@@ -320,10 +324,14 @@ namespace Renlavio.SharePoint.InstallerFramework
         /// <returns>Collection of web apps</returns>
         public static Collection<SPWebApplication> GetAllWebApps()
         {
-            // Copies the web applications into a new collection so it can be passed to Deploy and
-            // Retract.
+            // Copies the web applications of central administration and of the content service into
+            // a new collection so it can be passed to Deploy and Retract.
             Collection<SPWebApplication> waCollection = new Collection<SPWebApplication>();
             foreach (SPWebApplication webApp in SPWebService.AdministrationService.WebApplications)
+            {
+                waCollection.Add(webApp);
+            }
+            foreach (SPWebApplication webApp in SPWebService.ContentService.WebApplications)
             {
                 waCollection.Add(webApp);
             }

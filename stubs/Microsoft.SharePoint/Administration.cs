@@ -1,6 +1,7 @@
 // A stand-in for SharePoint's farm API (Microsoft.SharePoint.Administration), not SharePoint itself:
-// one farm per process, kept in memory, holding only the members that SolutionInstaller calls. Its
-// timer runs each job at once, so no job waits in the timer service.
+// one farm per process, kept in memory, holding only the members that SolutionInstaller calls and the
+// web applications that a solution is deployed to. Its timer runs each job at once, so no job waits in
+// the timer service.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -99,6 +100,8 @@ namespace Microsoft.SharePoint.Administration
 
         private SPSolutionOperationResult lastOperationResult;
 
+        private readonly Collection<SPWebApplication> deployedWebApplications = new Collection<SPWebApplication>();
+
         internal SPSolution(Guid id, string name)
         {
             this.id = id;
@@ -143,17 +146,23 @@ namespace Microsoft.SharePoint.Administration
             get { return lastOperationResult; }
         }
 
+        public Collection<SPWebApplication> DeployedWebApplications
+        {
+            get { return deployedWebApplications; }
+        }
+
         public void Deploy(DateTime jobTime, bool installAssemblies, bool force)
         {
             deployed = true;
             lastOperationResult = SPSolutionOperationResult.DeploymentSucceeded;
         }
 
-        /// <summary>
-        /// The stand-in keeps no web application of its own, so deploying to some is deploying.
-        /// </summary>
         public void Deploy(DateTime jobTime, bool installAssemblies, Collection<SPWebApplication> webApplications, bool force)
         {
+            foreach (SPWebApplication webApplication in webApplications)
+            {
+                deployedWebApplications.Add(webApplication);
+            }
             Deploy(jobTime, installAssemblies, force);
         }
 
@@ -165,6 +174,10 @@ namespace Microsoft.SharePoint.Administration
 
         public void Retract(DateTime jobTime, Collection<SPWebApplication> webApplications)
         {
+            foreach (SPWebApplication webApplication in webApplications)
+            {
+                deployedWebApplications.Remove(webApplication);
+            }
             Retract(jobTime);
         }
 
@@ -208,17 +221,25 @@ namespace Microsoft.SharePoint.Administration
     }
 
     /// <summary>
-    /// The web service of the farm; its web applications start empty and a caller may fill them.
+    /// A web service of the farm, central administration's or the content one; its web applications
+    /// start empty and a caller may fill them.
     /// </summary>
     public class SPWebService
     {
         private static readonly SPWebService administrationService = new SPWebService();
+
+        private static readonly SPWebService contentService = new SPWebService();
 
         private readonly List<SPWebApplication> webApplications = new List<SPWebApplication>();
 
         public static SPWebService AdministrationService
         {
             get { return administrationService; }
+        }
+
+        public static SPWebService ContentService
+        {
+            get { return contentService; }
         }
 
         public List<SPWebApplication> WebApplications
