@@ -14,10 +14,10 @@ namespace Renlavio.SharePoint.InstallerFramework
         public string data;
         public bool isOk;
 
-        public CheckItem(string dt, bool c)
+        public CheckItem(string data, bool isOk)
         {
-            data = dt;
-            isOk = c;
+            this.data = data;
+            this.isOk = isOk;
         }
     }
     /// <summary>
