@@ -67,14 +67,14 @@ namespace Renlavio.SharePoint.InstallerFramework
                         solution.Deploy(GetImmediateJobTime(), true, true);
                     }
 
-                    WaitSolutionBatchResultDelegate GAWaitSolutionBatchResult = new WaitSolutionBatchResultDelegate(this.WaitSolutionBatchResult);
+                    WaitSolutionBatchResultDelegate waitSolutionBatchResult = new WaitSolutionBatchResultDelegate(this.WaitSolutionBatchResult);
 
                     // EndInvoke right after BeginInvoke blocks this thread, so the wait is
                     // synchronous in effect; the result is false after five minutes without
                     // success.
-                    IAsyncResult ar = GAWaitSolutionBatchResult.BeginInvoke(solution, SPSolutionOperationResult.DeploymentSucceeded, null, null);
+                    IAsyncResult ar = waitSolutionBatchResult.BeginInvoke(solution, SPSolutionOperationResult.DeploymentSucceeded, null, null);
 
-                    return GAWaitSolutionBatchResult.EndInvoke(ar);
+                    return waitSolutionBatchResult.EndInvoke(ar);
                 }
                 else
                 {
@@ -117,12 +117,12 @@ namespace Renlavio.SharePoint.InstallerFramework
                         solution.Retract(GetImmediateJobTime());
                     }
 
-                    WaitSolutionBatchResultDelegate GAWaitSolutionBatchResult = new WaitSolutionBatchResultDelegate(this.WaitSolutionBatchResult);
+                    WaitSolutionBatchResultDelegate waitSolutionBatchResult = new WaitSolutionBatchResultDelegate(this.WaitSolutionBatchResult);
 
-                    IAsyncResult ar = GAWaitSolutionBatchResult.BeginInvoke(solution, SPSolutionOperationResult.RetractionSucceeded, null, null);
+                    IAsyncResult ar = waitSolutionBatchResult.BeginInvoke(solution, SPSolutionOperationResult.RetractionSucceeded, null, null);
 
                     // The retraction job did not complete succesfully, terminate the retraction attempt
-                    if (!GAWaitSolutionBatchResult.EndInvoke(ar))
+                    if (!waitSolutionBatchResult.EndInvoke(ar))
                     {                        
                         // The wait gives up after five minutes, matching this message.
                         throw new InstallException("Retraction job not finished after 5 minutes");
