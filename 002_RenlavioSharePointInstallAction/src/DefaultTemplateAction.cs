@@ -24,7 +24,7 @@ namespace Renlavio.SharePoint.InstallAction
             bool registerExists = manager.RegisterTagNamespaceExist("RenlavioViewPermission", "Renlavio.SharePoint.SPViewPermissionSetting, Version=1.0.0.0, Culture=neutral, PublicKeyToken=ff7b91f6a8ac16d4", "Renlavio.SharePoint.SPViewPermissionSetting");
 
             //Add register required namespace
-            if (!(registerExists))
+            if (!registerExists)
             {
                 // The prefix is added only when missing, so running install again does not
                 // register it twice. The swapped template depends on this prefix being registered.
@@ -32,13 +32,13 @@ namespace Renlavio.SharePoint.InstallAction
             }
 
             //Check if the view selector manager template exists
-            if ((manager.RenderingTemplateExists("ViewSelector")))
+            if (manager.RenderingTemplateExists("ViewSelector"))
             {
                 //Get the template
                 string templateControl = manager.GetRenderingTemplate("ViewSelector");
 
                 //Check if the view selector manager exists
-                if ((templateControl.Contains("<SharePoint:ViewSelectorMenu")))
+                if (templateControl.Contains("<SharePoint:ViewSelectorMenu"))
                 {
                     //Replace the default view selector manager for new view selector manager
                     string templateControlReplace = templateControl.Replace("<SharePoint:ViewSelectorMenu", "<RenlavioViewPermission:ViewPermissionSelectorMenu");
@@ -53,14 +53,14 @@ namespace Renlavio.SharePoint.InstallAction
                 {
                     // This is reached when the template exists but has no standard menu tag, for
                     // example after an earlier install already swapped it.
-                    throw new System.Exception("Install is not able to update SharePoint manager file. The ViewSelector manager is not standard.");
+                    throw new Exception("Install is not able to update SharePoint manager file. The ViewSelector manager is not standard.");
                 }
             }
             else
             {
                 // This throws when the shared template file has no ViewSelector template to
                 // change.
-                throw new System.Exception("Install is not able to update SharePoint manager file. The ViewSelector manager doesn't exist.");
+                throw new Exception("Install is not able to update SharePoint manager file. The ViewSelector manager doesn't exist.");
             }
         }
 
@@ -77,20 +77,20 @@ namespace Renlavio.SharePoint.InstallAction
             bool registerExists = manager.RegisterTagNamespaceExist("RenlavioViewPermission", "Renlavio.SharePoint.SPViewPermissionSetting, Version=1.0.0.0, Culture=neutral, PublicKeyToken=ff7b91f6a8ac16d4", "Renlavio.SharePoint.SPViewPermissionSetting");
 
             //Remove register required namespace
-            if ((registerExists))
+            if (registerExists)
             {
                 // The prefix is removed only if present, mirroring the check on install.
                 manager.RemoveRegisterTagNamespace("RenlavioViewPermission", "Renlavio.SharePoint.SPViewPermissionSetting, Version=1.0.0.0, Culture=neutral, PublicKeyToken=ff7b91f6a8ac16d4", "Renlavio.SharePoint.SPViewPermissionSetting");
             }
 
             //Check if the view selector manager template exists
-            if ((manager.RenderingTemplateExists("ViewSelector")))
+            if (manager.RenderingTemplateExists("ViewSelector"))
             {
                 //Get the template
                 string templateControl = manager.GetRenderingTemplate("ViewSelector");
 
                 //Check if the view selector manager exists
-                if ((templateControl.Contains("<RenlavioViewPermission:ViewPermissionSelectorMenu")))
+                if (templateControl.Contains("<RenlavioViewPermission:ViewPermissionSelectorMenu"))
                 {
                     //Replace the new view selector manager for default view selector manager
                     string templateControlReplace = templateControl.Replace("<RenlavioViewPermission:ViewPermissionSelectorMenu", "<SharePoint:ViewSelectorMenu");

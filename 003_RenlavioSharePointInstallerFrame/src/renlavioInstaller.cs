@@ -86,7 +86,7 @@ namespace Renlavio.SharePoint.InstallerFramework
             {
                 // The cast requires the stored value to be a boxed float; any other type throws
                 // InvalidCastException here, outside the try.
-                float step = ((float)savedState["step"]);
+                float step = (float)savedState["step"];
                 //run the opposite action if the step is not equal to zero
                 if (step > 0.0f)
                 {
@@ -147,7 +147,7 @@ namespace Renlavio.SharePoint.InstallerFramework
             {
                 // The same float cast as in Rollback, also outside the try, so a wrong type here
                 // is not swallowed by the catch below.
-                float step = ((float)savedState["step"]);
+                float step = (float)savedState["step"];
                 //run the opposite action if the step is not equal to zero
                 if (step > 0.0f)
                 {
