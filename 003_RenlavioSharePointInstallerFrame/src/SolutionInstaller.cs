@@ -185,7 +185,7 @@ namespace Renlavio.SharePoint.InstallerFramework
             {
                 job.Delete();
                 // Short pause after deleting the job before the caller starts the next operation.
-                System.Threading.Thread.Sleep(500);
+                Thread.Sleep(500);
             }
         }
 
@@ -296,7 +296,7 @@ namespace Renlavio.SharePoint.InstallerFramework
                 try
                 {
                     TimeSpan timeout = new TimeSpan(0, 0, 60);
-                    using (System.ServiceProcess.ServiceController spTimerService = new System.ServiceProcess.ServiceController("SPTimerV3"))
+                    using (ServiceController spTimerService = new ServiceController("SPTimerV3"))
                     {
                         if (spTimerService.Status == ServiceControllerStatus.Running)
                         {
